@@ -16,6 +16,18 @@ namespace Dropbox_InUse_PowerPoint_Add_In
         Thread UpdatingThread, VersionCheckThread, SavingThread, ComplianceCheckThread;
         List<string> list = new List<string>();
 
+        private void ThisAddIn_Startup(object sender, System.EventArgs e)
+        {
+            RemainingDays = config.remainingDays();
+            this.Application.AfterPresentationOpen += Application_AfterPresentationOpen;
+            this.Application.PresentationSave += Application_PresentationSave;
+            this.Application.PresentationClose += Application_PresentationClose;
+
+            UpdatingThread = new Thread(new ThreadStart(UpdatingThreadProc));
+            UpdatingThread.IsBackground = true;
+            UpdatingThread.Start();
+        }
+
         private void ThisAddIn_Shutdown(object sender, System.EventArgs e)
         {
         }
@@ -163,8 +175,8 @@ namespace Dropbox_InUse_PowerPoint_Add_In
                         }
                     }
 
-                    // Here the lock file is deleted without the ownership check used on save.
-                    File.Delete(issuer);
+                    if (config.IsOwnLockFile(issuer))
+                        File.Delete(issuer);
                     list.Remove(FullName);
                 }
             }
