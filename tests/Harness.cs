@@ -59,24 +59,30 @@ class Answerer
         {
             Form last = null;
             foreach (string button in buttons)
-                for (DateTime end = DateTime.Now.AddSeconds(seconds); DateTime.Now < end; Thread.Sleep(100))
+            {
+                Form form = null;
+                Button target = null;
+                for (DateTime end = DateTime.Now.AddSeconds(seconds); target == null && DateTime.Now < end; Thread.Sleep(100))
                 {
                     FormCollection forms = Application.OpenForms;
-                    Form form = forms.Count > 0 ? forms[forms.Count - 1] : null;
-                    Button target = form == last ? null : form?.Controls.OfType<Button>().FirstOrDefault(b => b.Text == button);
-                    if (target == null)
-                        continue;
-                    form.Invoke(new Action(() =>
-                    {
-                        // Mono's MessageBox draws its text itself and keeps it in msgbox_text.
-                        object message = form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(form);
-                        Texts.Add(String.Join(" ", form.Controls.Cast<Control>().Select(c => c.Text)) + " " + message);
-                        look?.Invoke(form);
-                        target.PerformClick();
-                    }));
-                    last = form;
-                    break;
+                    form = forms.Count > 0 ? forms[forms.Count - 1] : null;
+                    target = form == last ? null : form?.Controls.OfType<Button>().FirstOrDefault(b => b.Text == button);
                 }
+                // A dialog without the expected button is closed, so that the test fails, not hangs.
+                if (target == null && form != null && form != last)
+                    form.Invoke(new Action(form.Close));
+                if (target == null)
+                    continue;
+                form.Invoke(new Action(() =>
+                {
+                    // Mono's MessageBox draws its text itself and keeps it in msgbox_text.
+                    object message = form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(form);
+                    Texts.Add(String.Join(" ", form.Controls.Cast<Control>().Select(c => c.Text)) + " " + message);
+                    look?.Invoke(form);
+                    target.PerformClick();
+                }));
+                last = form;
+            }
         });
         thread.IsBackground = true;
         thread.Start();
