@@ -51,8 +51,9 @@ namespace PowerPoint
                         Application.Presentations.Open(words[1], MsoTriState.msoFalse, MsoTriState.msoFalse, MsoTriState.msoTrue);
                         break;
                     case "edit":
-                        Find(words[1]).Text += "edited\n";
-                        Find(words[1]).Saved = MsoTriState.msoFalse;
+                        Presentation edited = Find(words[1]);
+                        edited.Text += "edited\n";
+                        edited.Saved = MsoTriState.msoFalse;
                         break;
                     case "save": Find(words[1]).Save(); break;
                     case "saveas": Find(words[1]).SaveAs(words[2]); break;
