@@ -32,7 +32,7 @@ public class LockTests
     [Theory]
     [InlineData("Open read-only", "read-only=True", "bob")]
     [InlineData("Close", "", "bob")]
-    [InlineData("Edit anyway", "read-only=False", "root")]
+    [InlineData("Edit anyway", "read-only=False", null)]
     public void OtherUsersLockAsksWhatToDo(string answer, string listed, string owner)
     {
         using (Session session = new Session())
@@ -45,7 +45,7 @@ public class LockTests
             string list = session.Host.Do("list");
             Assert.Contains(listed, list);
             Assert.Equal(listed == "" ? "" : pres, list.Split(' ')[0].Trim());
-            Assert.Equal(owner.Replace("root", Environment.UserName), Owner(pres));
+            Assert.Equal(owner ?? Environment.UserName, Owner(pres));
         }
     }
 
