@@ -51,15 +51,15 @@ namespace Dropbox_InUse_PowerPoint_Add_In
 
                 // The lock file path comes from the presentation's full name, so any user opening
                 // the same synced file computes the same path.
-                String issuer = config.ComputeHash(Pres.FullName);
+                String lockPath = config.ComputeHash(Pres.FullName);
                 String FullName = Pres.FullName;
-                if (File.Exists(issuer))
+                if (File.Exists(lockPath))
                 {
-                    if (config.IsLockedByOtherUser(issuer))
+                    if (config.IsLockedByOtherUser(lockPath))
                     {
-                        String[] combinedVariabls = File.ReadAllLines(issuer);
+                        String[] lockLines = File.ReadAllLines(lockPath);
                         // The lock file's lines are joined with no separator before being shown.
-                        DialogResult msgResult = DropboxMessageBox.ShowInUse(String.Concat(combinedVariabls));
+                        DialogResult msgResult = DropboxMessageBox.ShowInUse(String.Concat(lockLines));
                         if (msgResult == DialogResult.No)
                             Pres.Close();
                         else if (msgResult == DialogResult.Ignore)
@@ -120,11 +120,11 @@ namespace Dropbox_InUse_PowerPoint_Add_In
 
                     if (!isOpen)
                     {
-                        String issuer = config.ComputeHash(openedName);
+                        String lockPath = config.ComputeHash(openedName);
                         // The lock file is deleted only when it is this user's own, so another
                         // user's lock at that path stays.
-                        if (config.IsOwnLockFile(issuer))
-                            File.Delete(issuer);
+                        if (config.IsOwnLockFile(lockPath))
+                            File.Delete(lockPath);
                         list.Remove(openedName);
                         break;
                     }
@@ -141,18 +141,18 @@ namespace Dropbox_InUse_PowerPoint_Add_In
 
         void Application_PresentationClose(Presentation Pres)
         {
-            String issuer, FullName;
+            String lockPath, FullName;
             UpdatingThread.Join();
             if (RemainingDays == 0)
                 return;
 
-            issuer = config.ComputeHash(Pres.FullName);
+            lockPath = config.ComputeHash(Pres.FullName);
             FullName = list.Find(item => item == Pres.FullName);
             try
             {
                 if (!String.IsNullOrEmpty(FullName))
                 {
-                    if (config.IsOwnLockFile(issuer))
+                    if (config.IsOwnLockFile(lockPath))
                     {
                         // Unsaved changes are settled before the lock is released; Cancel returns
                         // early, keeping the lock file and the list entry.
@@ -175,8 +175,8 @@ namespace Dropbox_InUse_PowerPoint_Add_In
                         }
                     }
 
-                    if (config.IsOwnLockFile(issuer))
-                        File.Delete(issuer);
+                    if (config.IsOwnLockFile(lockPath))
+                        File.Delete(lockPath);
                     list.Remove(FullName);
                 }
             }
