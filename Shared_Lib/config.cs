@@ -50,7 +50,7 @@ namespace Shared_Lib
 
         // The lock file lies beside the presentation, so Dropbox syncs it to every user; its name
         // depends only on the presentation's file name.
-        public static string ComputeHash(string fullName)
+        public static string LockFilePath(string fullName)
         {
             using (MD5 md5 = MD5.Create())
             {
@@ -63,7 +63,7 @@ namespace Shared_Lib
         // Three lines that read as one phrase when joined: "user on machine since time".
         public static void CreateLockFile(string fullName, bool overwrite)
         {
-            string lockPath = ComputeHash(fullName);
+            string lockPath = LockFilePath(fullName);
             if (File.Exists(lockPath) && !overwrite)
                 return;
             File.WriteAllLines(lockPath, new[] { Environment.UserName, " on " + Environment.MachineName, " since " + DateTime.Now.ToString("g") });

@@ -8,12 +8,12 @@ public class LockTests
 {
     static void LockAsBob(string presentation)
     {
-        File.WriteAllLines(config.ComputeHash(presentation), new[] { "bob", " on PC2", " since 9:00" });
+        File.WriteAllLines(config.LockFilePath(presentation), new[] { "bob", " on PC2", " since 9:00" });
     }
 
     static string Owner(string presentation)
     {
-        return File.ReadAllLines(config.ComputeHash(presentation))[0];
+        return File.ReadAllLines(config.LockFilePath(presentation))[0];
     }
 
     [Fact]
@@ -25,7 +25,7 @@ public class LockTests
             Assert.Equal("", session.Host.Do("open " + pres));
             Assert.Equal(Environment.UserName, Owner(pres));
             Assert.Equal("", session.Host.Do("close " + pres));
-            Assert.False(File.Exists(config.ComputeHash(pres)));
+            Assert.False(File.Exists(config.LockFilePath(pres)));
         }
     }
 
@@ -70,7 +70,7 @@ public class LockTests
             string pres = session.Presentation("a.pptx"), copy = Path.Combine(session.Dropbox, "b.pptx");
             session.Host.Do("open " + pres);
             Assert.Equal("", session.Host.Do("saveas " + pres + " " + copy));
-            Assert.False(File.Exists(config.ComputeHash(pres)));
+            Assert.False(File.Exists(config.LockFilePath(pres)));
             Assert.Equal(Environment.UserName, Owner(copy));
         }
     }
@@ -90,7 +90,7 @@ public class LockTests
             session.Host.Do("close " + pres);
             Assert.Equal(answers.Split(',').Length, answerer.Wait().Count);
             Assert.Equal(text, File.ReadAllText(pres));
-            Assert.Equal(locked, File.Exists(config.ComputeHash(pres)));
+            Assert.Equal(locked, File.Exists(config.LockFilePath(pres)));
         }
     }
 
@@ -103,8 +103,8 @@ public class LockTests
             string readOnly = session.Presentation("b.pptx");
             session.Host.Do("open " + outside);
             session.Host.Application.Presentations.Open(readOnly, MsoTriState.msoTrue, MsoTriState.msoFalse, MsoTriState.msoTrue);
-            Assert.False(File.Exists(config.ComputeHash(outside)));
-            Assert.False(File.Exists(config.ComputeHash(readOnly)));
+            Assert.False(File.Exists(config.LockFilePath(outside)));
+            Assert.False(File.Exists(config.LockFilePath(readOnly)));
         }
     }
 
@@ -120,7 +120,7 @@ public class LockTests
             Assert.Empty(answerer.Wait());
             session.Host.Do("saveas " + pres + " " + copy);
             session.Host.Do("close " + copy);
-            Assert.False(File.Exists(config.ComputeHash(copy)));
+            Assert.False(File.Exists(config.LockFilePath(copy)));
             Assert.Equal("bob", Owner(pres));
         }
     }

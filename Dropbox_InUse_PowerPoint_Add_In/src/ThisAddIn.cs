@@ -51,7 +51,7 @@ namespace Dropbox_InUse_PowerPoint_Add_In
 
                 // The lock file path comes from the presentation's full name, so any user opening
                 // the same synced file computes the same path.
-                String lockPath = config.ComputeHash(Pres.FullName);
+                String lockPath = config.LockFilePath(Pres.FullName);
                 String FullName = Pres.FullName;
                 if (File.Exists(lockPath))
                 {
@@ -120,7 +120,7 @@ namespace Dropbox_InUse_PowerPoint_Add_In
 
                     if (!isOpen)
                     {
-                        String lockPath = config.ComputeHash(openedName);
+                        String lockPath = config.LockFilePath(openedName);
                         // The lock file is deleted only when it is this user's own, so another
                         // user's lock at that path stays.
                         if (config.IsOwnLockFile(lockPath))
@@ -146,7 +146,7 @@ namespace Dropbox_InUse_PowerPoint_Add_In
             if (RemainingDays == 0)
                 return;
 
-            lockPath = config.ComputeHash(Pres.FullName);
+            lockPath = config.LockFilePath(Pres.FullName);
             FullName = list.Find(item => item == Pres.FullName);
             try
             {
