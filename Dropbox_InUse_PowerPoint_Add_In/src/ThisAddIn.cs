@@ -14,7 +14,7 @@ namespace Dropbox_InUse_PowerPoint_Add_In
         public bool isRunning = false;
         int RemainingDays;
         Thread UpdatingThread, VersionCheckThread, SavingThread, ComplianceCheckThread;
-        List<string> list = new List<string>();
+        List<string> trackedNames = new List<string>();
 
         private void ThisAddIn_Startup(object sender, System.EventArgs e)
         {
@@ -67,7 +67,7 @@ namespace Dropbox_InUse_PowerPoint_Add_In
                             // Ignore keeps the file open for editing and writes a lock with the
                             // flag set to true; the name is tracked so close removes it.
                             config.CreateLockFile(FullName, true);
-                            list.Add(FullName);
+                            trackedNames.Add(FullName);
                         }
                         else if (msgResult == DialogResult.Yes)
                         {
@@ -81,13 +81,13 @@ namespace Dropbox_InUse_PowerPoint_Add_In
                     else
                     {
                         config.CreateLockFile(FullName, false);
-                        list.Add(FullName);
+                        trackedNames.Add(FullName);
                     }
                 }
                 else
                 {
                     config.CreateLockFile(FullName, false);
-                    list.Add(FullName);
+                    trackedNames.Add(FullName);
                 }
             }
         }
@@ -100,13 +100,13 @@ namespace Dropbox_InUse_PowerPoint_Add_In
 
             // An untracked name means the presentation was not locked by this add-in, for example
             // a Save As to a new path.
-            String FullName = list.Find(item => item == Pres.FullName);
+            String FullName = trackedNames.Find(item => item == Pres.FullName);
             if (String.IsNullOrEmpty(FullName))
             {
                 // Only the first tracked name with no open presentation is cleaned up; the loop
                 // breaks right after removing it, so the list is never changed while it is still
                 // being enumerated.
-                foreach (String openedName in list)
+                foreach (String openedName in trackedNames)
                 {
                     bool isOpen = false;
                     foreach (Presentation openPres in this.Application.Presentations)
@@ -125,7 +125,7 @@ namespace Dropbox_InUse_PowerPoint_Add_In
                         // user's lock at that path stays.
                         if (config.IsOwnLockFile(lockPath))
                             File.Delete(lockPath);
-                        list.Remove(openedName);
+                        trackedNames.Remove(openedName);
                         break;
                     }
                 }
@@ -134,7 +134,7 @@ namespace Dropbox_InUse_PowerPoint_Add_In
                 if (config.IsComplianceCheckEnabled(Pres.FullName))
                 {
                     config.CreateLockFile(Pres.FullName, false);
-                    list.Add(Pres.FullName);
+                    trackedNames.Add(Pres.FullName);
                 }
             }
         }
@@ -147,7 +147,7 @@ namespace Dropbox_InUse_PowerPoint_Add_In
                 return;
 
             lockPath = config.LockFilePath(Pres.FullName);
-            FullName = list.Find(item => item == Pres.FullName);
+            FullName = trackedNames.Find(item => item == Pres.FullName);
             try
             {
                 if (!String.IsNullOrEmpty(FullName))
@@ -177,7 +177,7 @@ namespace Dropbox_InUse_PowerPoint_Add_In
 
                     if (config.IsOwnLockFile(lockPath))
                         File.Delete(lockPath);
-                    list.Remove(FullName);
+                    trackedNames.Remove(FullName);
                 }
             }
             catch (Exception exp) { MessageBox.Show(exp.Message); }
