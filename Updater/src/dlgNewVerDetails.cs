@@ -34,10 +34,10 @@ namespace Updater
             this.Formatrtf();            
 
             // show the new and the installed version numbers
-            lblNewVersion.Text = String.Concat(VersionInfo.NewMajor, ".", VersionInfo.NewMinor, "");
+            lblNewVersion.Text = String.Concat(VersionInfo.NewMajor, ".", VersionInfo.NewMinor);
             // The new version comes from NewMajor/NewMinor and the installed one from Current,
             // shown as "major.minor".
-            lblCurrentVersion.Text = String.Concat(VersionInfo.Current.Major, ".", VersionInfo.Current.Minor, "");
+            lblCurrentVersion.Text = String.Concat(VersionInfo.Current.Major, ".", VersionInfo.Current.Minor);
         }
 
         private void Formatrtf()
