@@ -45,7 +45,7 @@ namespace Updater
             // simple formatting: (1) colour the first 4 characters of a line holding the header marker;
             //                    (2) colour a whole line holding a \par command;
 
-            int n=0;
+            int lineStart = 0;
             string[] lines = rtfDetails.Lines;
             foreach (string line in lines)
             {
@@ -53,13 +53,13 @@ namespace Updater
                 // is never also treated as a \par line, since the marker itself contains "\par".
                 if (line.Contains(@"\nowidctlpar\f1\parindtabs"))
                 {
-                    rtfDetails.SelectionStart = n;
+                    rtfDetails.SelectionStart = lineStart;
                     rtfDetails.SelectionLength = 4;
                     rtfDetails.SelectionColor = Color.Red;
                 }
                 else if (line.Contains(@"\par"))
                 {
-                    rtfDetails.SelectionStart = n;
+                    rtfDetails.SelectionStart = lineStart;
                     rtfDetails.SelectionLength = line.Length;
                     rtfDetails.SelectionColor = Color.DarkBlue;
                 }
@@ -67,7 +67,7 @@ namespace Updater
                 // The +1 counts the line break that Lines strips; RichTextBox stores each break as
                 // one character, so offsets stay aligned (line "ab" then "cd": second starts at
                 // 3).
-                n = n + line.Length + 1; 
+                lineStart = lineStart + line.Length + 1;
             }
             // Clears the selection so the box opens with nothing highlighted; the last colour set
             // stays on the text.
